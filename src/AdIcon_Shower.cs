@@ -90,6 +90,8 @@ public class AdIcon_Shower : MonoBehaviour
     {
         if (AdiconSwitch)
         {
+            // A re-enable may have started a cycle already: keep only this one.
+            StopAllCoroutines();
             tempChild_iconurl = temp_iconurl;
             tempChild_addpackage = temp_addpackage;
             StartCoroutine("LoadSave_Icon_Routine");
@@ -148,7 +150,7 @@ public class AdIcon_Shower : MonoBehaviour
             loopturn = 0;
             loadnextimage();
         }
-        else if (loopturn > 1)
+        else if (AdiconSwitch && loopturn > 1)
         {
             StopAllCoroutines();
             loopturn = 0;
@@ -195,6 +197,7 @@ public class AdIcon_Shower : MonoBehaviour
             if (this.GetComponent(typeof(RawImage)) != null)
             {
                 this.GetComponent<RawImage>().enabled = true;
+                Destroy(this.GetComponent<RawImage>().texture);
                 this.GetComponent<RawImage>().texture = tex;
             }
         }
@@ -214,6 +217,7 @@ public class AdIcon_Shower : MonoBehaviour
                 if (this.GetComponent(typeof(RawImage)) != null)
                 {
                     this.GetComponent<RawImage>().enabled = true;
+                    Destroy(this.GetComponent<RawImage>().texture);
                     this.GetComponent<RawImage>().texture = tex;
                 }
                 System.IO.File.WriteAllBytes(Application.persistentDataPath + "/" + temp_addpackage + ReaderXMLController.instance.icon_linkKey + ".png", www.bytes);
@@ -231,6 +235,7 @@ public class AdIcon_Shower : MonoBehaviour
             if (adiconchild.GetComponent(typeof(RawImage)) != null)
             {
                 adiconchild.GetComponent<RawImage>().enabled = true;
+                Destroy(adiconchild.GetComponent<RawImage>().texture);
                 adiconchild.GetComponent<RawImage>().texture = tex;
             }
             is_childimage = true;
@@ -251,6 +256,7 @@ public class AdIcon_Shower : MonoBehaviour
                 if (adiconchild.GetComponent(typeof(RawImage)) != null)
                 {
                     adiconchild.GetComponent<RawImage>().enabled = true;
+                    Destroy(adiconchild.GetComponent<RawImage>().texture);
                     adiconchild.GetComponent<RawImage>().texture = tex;
                 }
                 System.IO.File.WriteAllBytes(Application.persistentDataPath + "/" + tempChild_addpackage + ReaderXMLController.instance.icon_linkKey + ".png", www.bytes);

@@ -33,9 +33,10 @@ public class firstlevel : MonoBehaviour
             {
             imgg.fillAmount -= 0.1f;
             healthh = healthh - 10;
+            StartCoroutine("parr");
             // Strict check: starting at 500 and losing 10 per hit, the 51st hit (health -10)
             // destroys the statue.
-            if (healthh < 0)
+            if (healthh < 0 && healthh + 10 >= 0)
             {
                 blast.SetActive(true);
                 dirrt.SetActive(false);
@@ -43,8 +44,6 @@ public class firstlevel : MonoBehaviour
                 statue.SetActive(false);
                 StartCoroutine("parre");
             }
-            // Also runs on the destroying hit, so the dust hidden above reappears for one second.
-            StartCoroutine("parr");
             
             Debug.Log("health" + healthh);
 

@@ -34,7 +34,7 @@ public class healtthhh : MonoBehaviour
         healthhh = healthhh - 10;
         Debug.Log("health" + healthhh);
 
-        if (healthhh <0 )
+        if (healthhh < 0 && healthhh + 10 >= 0)
         {
 
             anim.Play("Die");

@@ -72,8 +72,11 @@ public class AdTests : SceneTest
         Assert.Equal("one", Shown(shower));
         Assert.True(File.Exists(Path.Combine(Application.persistentDataPath, "com.example.one1.png")));
         File.Delete(Icon("one"));
-        shower.gameObject.SetActive(false);
-        shower.gameObject.SetActive(true);
+        for (int enable = 2; enable <= 3; enable++)
+        {
+            shower.gameObject.SetActive(false);
+            shower.gameObject.SetActive(true);
+        }
         Host.Run(6f);
         Assert.Equal("one", Shown(shower));
     }
@@ -119,8 +122,10 @@ public class AdTests : SceneTest
         Assert.Equal("two", Shown(child));
         Host.Run(4.5f);
         Assert.Equal("one", Shown(shower));
+        Texture shown = shower.GetComponent<RawImage>().texture;
         Host.Run(0.3f);
         Assert.Equal("two", Shown(shower));
+        Assert.False(shown);
     }
 
     [Fact]
@@ -134,13 +139,16 @@ public class AdTests : SceneTest
     [Fact]
     public void Icon_closes_and_comes_back_after_10_s_through_its_checks()
     {
-        ReaderXMLController reader = Settings("true", "false", Icon("one"));
+        Random.InitState(1);
+        ReaderXMLController reader = Settings("true", "false", Icon("one"), Icon("two"));
         AdIcon_Shower shower = Shower(true);
         shower.OnCrossbtn();
         Assert.Null(Shown(shower));
         Host.Run(9.8f);
         Assert.Null(Shown(shower));
         Host.Run(0.4f);
+        Assert.Equal("one", Shown(shower));
+        Host.Run(5f);
         Assert.Equal("one", Shown(shower));
         shower.OnCrossbtn();
         reader.Ads_Purchase = true;

@@ -50,7 +50,8 @@ public class LevelTests : SceneTest
         Assert.True(level.statue.activeSelf);
         Throw(level, stone, 1);
         Assert.True(level.blast.activeSelf);
-        Assert.False(level.statue.activeSelf || level.aura.activeSelf);
+        Assert.False(level.statue.activeSelf || level.aura.activeSelf || level.dirrt.activeSelf);
+        Assert.DoesNotContain("complte", Output(() => Throw(level, stone, 1)));
         Host.Run(1.9f);
         Assert.False(successPanel.activeSelf);
         Host.Run(0.2f);
@@ -93,6 +94,7 @@ public class LevelTests : SceneTest
         Assert.False(health.anim.GetCurrentAnimatorStateInfo(0).IsTag("Die"));
         Throw(robot.transform, stone, 1);
         Assert.True(health.anim.GetCurrentAnimatorStateInfo(0).IsTag("Die"));
+        Assert.DoesNotContain("zeroo", Output(() => Throw(robot.transform, stone, 1)));
         Host.Run(1.9f);
         Assert.True(robot);
         Host.Run(0.2f);

@@ -17,11 +17,15 @@ namespace UnityEngine
 
         public static void Destroy(Object obj)
         {
+            if (!obj)
+            {
+                return;
+            }
             obj.destroyed = true;
             GameObject gameObject = obj as GameObject;
             if (gameObject == null)
             {
-                ((Component)obj).gameObject.components.Remove((Component)obj);
+                (obj as Component)?.gameObject.components.Remove((Component)obj);
                 return;
             }
             Host.objects.Remove(gameObject);
