@@ -33,7 +33,7 @@ public class firstlevel : MonoBehaviour
             {
             imgg.fillAmount -= 0.1f;
             healthh = healthh - 10;
-            StartCoroutine("parr");
+            StartCoroutine("dirtRoutine");
             // Strict check: starting at 500 and losing 10 per hit, the 51st hit (health -10)
             // destroys the statue.
             if (healthh < 0 && healthh + 10 >= 0)
@@ -42,7 +42,7 @@ public class firstlevel : MonoBehaviour
                 dirrt.SetActive(false);
                 aura.SetActive(false);
                 statue.SetActive(false);
-                StartCoroutine("parre");
+                StartCoroutine("completeRoutine");
             }
             
             Debug.Log("health" + healthh);
@@ -53,7 +53,7 @@ public class firstlevel : MonoBehaviour
             }
         }
 
-        IEnumerator parr()
+        IEnumerator dirtRoutine()
         {
 
             dirrt.SetActive(true);
@@ -67,7 +67,7 @@ public class firstlevel : MonoBehaviour
     /// <summary>
     /// Reports success 2 seconds after destruction, then hides mainn 2 seconds later.
     /// </summary>
-    IEnumerator parre()
+    IEnumerator completeRoutine()
     {
 
         Debug.Log("complte");
