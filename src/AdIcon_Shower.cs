@@ -72,14 +72,14 @@ public class AdIcon_Shower : MonoBehaviour
         {
             if (ReaderXMLController.instance.Iconlist.Count > 0)
             {
-                temp_iconurl = "" + ReaderXMLController.instance.Iconlist[UnityEngine.Random.Range(0, ReaderXMLController.instance.Iconlist.Count)];
+                temp_iconurl = ReaderXMLController.instance.Iconlist[UnityEngine.Random.Range(0, ReaderXMLController.instance.Iconlist.Count)];
                 temp_addpackage = ReaderXMLController.instance.Get_package(temp_iconurl, ".");
                 loadicons();
             }
         }
         else if (ReaderXMLController.instance.icon_firstload)
         {
-            temp_iconurl = "" + ReaderXMLController.instance.Iconlist[0];
+            temp_iconurl = ReaderXMLController.instance.Iconlist[0];
             temp_addpackage = ReaderXMLController.instance.Get_package(temp_iconurl, ".");
             StartCoroutine("LoadSave_Icon_Routine");
             loadicons();
@@ -132,7 +132,7 @@ public class AdIcon_Shower : MonoBehaviour
         // is kept.
         for (int i = 0; i < 5; i++)
         {
-            tempChild_iconurl = "" + ReaderXMLController.instance.Iconlist[UnityEngine.Random.Range(0, ReaderXMLController.instance.Iconlist.Count)];
+            tempChild_iconurl = ReaderXMLController.instance.Iconlist[UnityEngine.Random.Range(0, ReaderXMLController.instance.Iconlist.Count)];
             if (loadicon != tempChild_iconurl)
             {
                 break;
@@ -171,7 +171,7 @@ public class AdIcon_Shower : MonoBehaviour
         yield return new WaitForSecondsRealtime(3f);
         if (is_childimage)
         {
-            adiconchild.gameObject.SetActive(true);
+            adiconchild.SetActive(true);
         }
         yield return new WaitForSecondsRealtime(1.8f);
         if (is_childimage)
@@ -191,9 +191,7 @@ public class AdIcon_Shower : MonoBehaviour
         // Cache file name is package plus icon_linkKey plus ".png", shared with the child routine.
         if (System.IO.File.Exists(Application.persistentDataPath + "/" + temp_addpackage + ReaderXMLController.instance.icon_linkKey + ".png"))
         {
-            byte[] bytes;
-            bytes = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + temp_addpackage + ReaderXMLController.instance.icon_linkKey + ".png");
-            tex.LoadImage(bytes);
+            tex.LoadImage(System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + temp_addpackage + ReaderXMLController.instance.icon_linkKey + ".png"));
             if (this.GetComponent(typeof(RawImage)) != null)
             {
                 this.GetComponent<RawImage>().enabled = true;
@@ -229,9 +227,7 @@ public class AdIcon_Shower : MonoBehaviour
         Texture2D tex = new Texture2D(250, 250);
         if (System.IO.File.Exists(Application.persistentDataPath + "/" + tempChild_addpackage + ReaderXMLController.instance.icon_linkKey + ".png"))
         {
-            byte[] bytes;
-            bytes = System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + tempChild_addpackage + ReaderXMLController.instance.icon_linkKey + ".png");
-            tex.LoadImage(bytes);
+            tex.LoadImage(System.IO.File.ReadAllBytes(Application.persistentDataPath + "/" + tempChild_addpackage + ReaderXMLController.instance.icon_linkKey + ".png"));
             if (adiconchild.GetComponent(typeof(RawImage)) != null)
             {
                 adiconchild.GetComponent<RawImage>().enabled = true;
@@ -247,7 +243,7 @@ public class AdIcon_Shower : MonoBehaviour
             if (www.error != null)
             {
                 Debug.Log("icon not find");
-                adiconchild.gameObject.SetActive(false);
+                adiconchild.SetActive(false);
                 is_childimage = false;
             }
             else

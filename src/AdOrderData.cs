@@ -27,7 +27,6 @@ public class AdOrderList
 		/// </summary>
 		public void add_Addata (int set_AdOrder, string set_AdOrderName, int set_AdNumber)
 		{
-				AdOrderData mm = new AdOrderData (set_AdOrder, set_AdOrderName, set_AdNumber);
-				ad_list.Add (mm);
+				ad_list.Add (new AdOrderData (set_AdOrder, set_AdOrderName, set_AdNumber));
 		}
 }

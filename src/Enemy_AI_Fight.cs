@@ -224,7 +224,6 @@ public class Enemy_AI_Fight : MonoBehaviour
         // Eases yaw by 6 × deltaTime per frame. At 60 fps that is about 10% of the remaining
         // angle.
         euler.y = Mathf.LerpAngle(transform.eulerAngles.y, euler.y, 6f * Time.deltaTime);
-        Quaternion target = Quaternion.Euler(euler);
-        transform.rotation = target; 
+        transform.rotation = Quaternion.Euler(euler);
     }
 }
